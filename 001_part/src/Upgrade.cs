@@ -467,7 +467,7 @@ public class Upgrade
             {
                 return medals;
             }
-            __medals = 0;
+            _medals = 0;
             SaveValues();
             if (onChangeMedals != null)
                 onChangeMedals(0);

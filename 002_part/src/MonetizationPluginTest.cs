@@ -188,16 +188,19 @@ public class MonetizationPluginTest : MonoBehaviour
 
 	private void TestStatLogSendOnStart()
 	{
+		MonetizationPlugin.StatLogSendOnStart();
 		Debug.Log("MonetizationTest:TestStatLogSendOnStart");
 	}
 
 	private void TestStatLogSendOnRefferer(string statLogRefferer)
 	{
+		MonetizationPlugin.StatLogSendOnRefferer(statLogRefferer);
 		Debug.Log("MonetizationTest:TestStatLogSendOnRefferer - " + statLogRefferer);
 	}
 
 	private void TestCreateStatLog()
 	{
+		MonetizationPlugin.CreateStatLog();
 		Debug.Log("MonetizationTest:TestCreateStatLog");
 	}
 

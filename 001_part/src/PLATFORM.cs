@@ -1,0 +1,5 @@
+public enum PLATFORM {
+    EDITOR,
+    ANDROID,
+    AMAZON
+}

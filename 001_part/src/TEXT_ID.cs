@@ -1,0 +1,5 @@
+public enum TEXT_ID {
+    RATE_US,
+    LATER,
+    RATE
+}

@@ -1,0 +1,10 @@
+public enum IF_ACTION
+{
+	SHOP,
+	SCORES,
+	RESTART,
+	SOUND,
+	PAUSE,
+	TWITTER,
+	FACEBOOK
+}

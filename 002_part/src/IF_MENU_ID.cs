@@ -1,0 +1,8 @@
+public enum IF_MENU_ID
+{
+	NONE,
+	MAIN_MENU,
+	LOCATION_SELECT,
+	PAUSE,
+	QUIT
+}

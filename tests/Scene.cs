@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The first scene as the example host loads it, on a device of the tests' own.
+/// </summary>
+static class Scene
+{
+    [ModuleInitializer]
+    internal static void UseOwnDataFolder()
+    {
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "apvdz-tests", Guid.NewGuid().ToString("N"));
+    }
+
+    /// <summary>
+    /// A first launch on a new device: a new data folder, the game's static state loaded again,
+    /// then the scene's objects (the start last), as the example host makes them.
+    /// </summary>
+    public static void NewDevice()
+    {
+        UseOwnDataFolder();
+        GameObject statistics = GameObject.Find("ApplicationStatistics");
+        if (statistics != null)
+        {
+            UnityEngine.Object.Destroy(statistics);
+        }
+        Upgrade.GetCoins();
+        Restart(typeof(Upgrade));
+        Restart(typeof(APvDZ_Progress));
+        new GameObject("ApplicationStatistics").AddComponent<ApplicationStatistics>();
+        if (GameObject.Find("MonetizationListener") == null)
+        {
+            new GameObject("MonetizationListener").AddComponent<MonetizationListener>();
+        }
+        Launch();
+    }
+
+    /// <summary>The start's object, as the first scene holds it.</summary>
+    public static APvDZ_Start Launch()
+    {
+        return new GameObject("APvDZ_Start").AddComponent<APvDZ_Start>();
+    }
+
+    /// <summary>A static class loaded anew: its static constructor and field initializers run again.</summary>
+    public static void Restart(Type type)
+    {
+        type.TypeInitializer.Invoke(null, null);
+    }
+
+    public static string Log(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString();
+    }
+}
