@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
@@ -46,10 +47,17 @@ static class Scene
         return new GameObject("APvDZ_Start").AddComponent<APvDZ_Start>();
     }
 
-    /// <summary>A static class loaded anew: its static constructor and field initializers run again.</summary>
-    public static void Restart(Type type)
+    /// <summary>A static class loaded anew: its fields back to their defaults, then its static constructor.</summary>
+    public static unsafe void Restart(Type type)
     {
-        type.TypeInitializer.Invoke(null, null);
+        foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            if (!field.IsLiteral)
+            {
+                field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+            }
+        }
+        ((delegate* managed<void>)type.TypeInitializer.MethodHandle.GetFunctionPointer())();
     }
 
     public static string Log(Action action)
