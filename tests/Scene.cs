@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
@@ -58,6 +60,12 @@ static class Scene
             }
         }
         ((delegate* managed<void>)type.TypeInitializer.MethodHandle.GetFunctionPointer())();
+    }
+
+    /// <summary>The parameters of the last Flurry event of that name.</summary>
+    public static Dictionary<string, string> LastEvent(string name)
+    {
+        return FlurryBinding.events.Last(e => e.Key == name).Value;
     }
 
     public static string Log(Action action)
