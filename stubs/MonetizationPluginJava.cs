@@ -105,7 +105,7 @@ namespace com.lansarix.monetize
         public bool confirmTransaction(string transactionId)
         {
             TransactionInfo transaction = Find(transactionId);
-            if (transaction == null || !transaction.isMoneyCharged())
+            if (transaction == null || !transaction.isMoneyCharged() || transaction.confirmed)
             {
                 return false;
             }
