@@ -1,5 +1,5 @@
 // Stand-in for the ad networks (AdsSdk, Chartboost, MoPub), not rebuilt: a request for an ad unit
-// loads it (it fails for an empty id); showing a loaded ad raises shown, then dismissed; a shown
+// loads it (it fails for an empty id); showing an ad raises shown, then dismissed; a shown
 // Chartboost interstitial closes at once. What was shown is kept.
 using System;
 using System.Collections.Generic;
@@ -53,8 +53,6 @@ public class ChartboostAndroidManager
 
 public static class MoPubAndroid
 {
-    static readonly List<string> _loaded = new List<string>();
-
     public static readonly List<string> shown = new List<string>();
 
     public static void requestInterstitalAd(string adUnitId)
@@ -64,17 +62,11 @@ public static class MoPubAndroid
             if (MoPubAndroidManager.onInterstitialFailedEvent != null) MoPubAndroidManager.onInterstitialFailedEvent(adUnitId);
             return;
         }
-        _loaded.Add(adUnitId);
         if (MoPubAndroidManager.onInterstitialLoadedEvent != null) MoPubAndroidManager.onInterstitialLoadedEvent(adUnitId);
     }
 
     public static void showInterstitalAd(string adUnitId)
     {
-        if (!_loaded.Remove(adUnitId))
-        {
-            Debug.Log("MoPub: no ad loaded for " + adUnitId);
-            return;
-        }
         shown.Add(adUnitId);
         if (MoPubAndroidManager.onInterstitialShownEvent != null) MoPubAndroidManager.onInterstitialShownEvent(adUnitId);
         if (MoPubAndroidManager.onInterstitialDismissedEvent != null) MoPubAndroidManager.onInterstitialDismissedEvent(adUnitId);

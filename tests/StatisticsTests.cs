@@ -30,6 +30,7 @@ public class StatisticsTests
         Assert.DoesNotContain(duplicate, GameObject.scene);
         Assert.Same(first, ApplicationStatistics.Instance);
 
+        ApplicationStatistics.StartLevel();
         ApplicationStatistics.WinLevel(2, false, 6, 3, 3, 3);
         Object.Destroy(first.gameObject);
 
