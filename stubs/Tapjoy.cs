@@ -39,9 +39,10 @@ public class TapjoyPlugin : MonoBehaviour
     {
         _connected = !string.IsNullOrEmpty(appId) && !string.IsNullOrEmpty(secretKey);
         Debug.Log("Tapjoy: connect " + (_connected ? "succeeded" : "failed") + " for app " + appId);
-        if (_connected ? connectCallSucceeded != null : connectCallFailed != null)
+        Action answer = _connected ? connectCallSucceeded : connectCallFailed;
+        if (answer != null)
         {
-            (_connected ? connectCallSucceeded : connectCallFailed)();
+            answer();
         }
     }
 

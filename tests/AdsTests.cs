@@ -35,6 +35,7 @@ public class AdsTests : IDisposable
     public void An_unforced_show_starts_the_three_minute_pause_and_is_refused_within_it()
     {
         MoPubAd._dt = DateTime.UtcNow.AddMinutes(1);
+        Assert.Equal(MoPubAd._dt.Ticks.ToString(), PlayerPrefs.GetString("MoPubTime"));
         MoPubAd.ShowFullScreen(_answers.Add);
         MoPubAd.ShowFullScreen(_answers.Add, true);
         Assert.InRange(MoPubAd._dt, DateTime.UtcNow, DateTime.UtcNow.AddMinutes(1));

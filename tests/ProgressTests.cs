@@ -210,6 +210,8 @@ public class ProgressTests
         Assert.Equal(0, APvDZ_Progress.GetLevelStars(0, 4));
         Assert.Equal(2, APvDZ_Progress.GetLocationStars(0));
         Assert.Equal(2, APvDZ_Progress.GetStarCount());
+        GameLogic.levelLocationNumber = CONST.COMPLEXITY_IGNORE_LEVELS[0];
+        Assert.Equal(0, APvDZ_Progress.complexity);
     }
 
     [Fact]
