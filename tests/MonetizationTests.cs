@@ -67,6 +67,14 @@ public class MonetizationTests : IDisposable
         Assert.Null(MonetizationPlugin.GetAvailablePaymentMethods());
         Assert.Empty(MonetizationPlugin.GetAllTransactions());
         Assert.Empty(_purchases);
+
+        GameObject screen = new GameObject("MonetizationPluginTest");
+        screen.AddComponent<MonetizationPluginTest>();
+        GUI.pressedButton = "GetPaymentMethods";
+        string log = Scene.Log(() => screen.SendMessage("OnGUI"));
+        GUI.pressedButton = null;
+        UnityEngine.Object.Destroy(screen);
+        Assert.Contains("TestGetPaymentMethods - null", log);
     }
 
     [Fact]

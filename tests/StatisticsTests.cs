@@ -134,8 +134,11 @@ public class StatisticsTests
         ApplicationStatistics.Click(IF_ACTION.SCORES, 0, IF_MENU_ID.LOCATION_SELECT, 0);
         ApplicationStatistics.Click(IF_ACTION.FACEBOOK, 0, IF_MENU_ID.NONE, 0);
         ApplicationStatistics.Click(IF_ACTION.PAUSE, 0, IF_MENU_ID.PAUSE, 6);
+        ApplicationStatistics.Click(IF_ACTION.SHOP, 0, IF_MENU_ID.PAUSE, 6);
+        ApplicationStatistics.Click(IF_ACTION.SOUND, 0, IF_MENU_ID.PAUSE, 6);
 
-        Assert.Equal(new[] { "Go_from_MainMenu", "Go_from_MainMenu", "FB_connect", "Share", "Pause" }, EventNames());
+        Assert.Equal(new[] { "Go_from_MainMenu", "Go_from_MainMenu", "FB_connect", "Share", "Pause", "Pause", "Pause" }, EventNames());
+        Assert.Equal(new[] { "RESUME", "SHOP", "SOUND" }, FlurryBinding.events.Where(e => e.Key == "Pause").Select(e => e.Value["button"]));
         Assert.Equal("ACHIEVEMENTS", Scene.LastEvent("Go_from_MainMenu")["button"]);
         Assert.Equal("FACEBOOK", Scene.LastEvent("Share")["way"]);
         Assert.Equal("7", Scene.LastEvent("Pause")["lvl"]);
@@ -163,7 +166,9 @@ public class StatisticsTests
     public void OnDestroy_clears_the_session_counts_and_keeps_the_lifetime_ones()
     {
         ApplicationStatistics.GoToShop("menu");
+        new GameObject("ApplicationStatistics").AddComponent<ApplicationStatistics>();
         ApplicationStatistics.GoToShop("menu");
+        Assert.Equal("2", Scene.LastEvent("Go_Shop")["countPerSession"]);
 
         Object.Destroy(ApplicationStatistics.Instance.gameObject);
         ApplicationStatistics.GoToShop("menu");

@@ -27,10 +27,11 @@ public class ApplicationStatistics : Singleton<ApplicationStatistics>
 
 	public static IF_MENU_ID _activePopupID = IF_MENU_ID.NONE;
 
-	private string _pathDB = Path.Combine(Application.persistentDataPath, "ApplicationStatistics.db");
+	private string _pathDB;
 
 	public override void Awake()
 	{
+		this._pathDB = Path.Combine(Application.persistentDataPath, "ApplicationStatistics.db");
 		base.Awake();
 		// Only the surviving singleton creates the schema. CREATE TABLE IF NOT EXISTS keeps the
 		// rows from earlier runs.
@@ -58,12 +59,12 @@ public class ApplicationStatistics : Singleton<ApplicationStatistics>
 	}
 
 	/// <summary>
-	/// Clears only the per-session counters when the object goes away, so the next session starts
-	/// at 0. Lifetime Count is kept.
+	/// Clears only the per-session counters when the singleton goes away, so the next session
+	/// starts at 0; a destroyed duplicate leaves them. Lifetime Count is kept.
 	/// </summary>
 	public override void OnDestroy()
 	{
-		if (Singleton<ApplicationStatistics>.Instance != null)
+		if (Singleton<ApplicationStatistics>.Instance == this)
 		{
 			this.Execute("UPDATE " + ApplicationStatistics.TABLE.EVENT_COUNT.ToString() + " SET CountPerSession = 0");
 		}
@@ -764,7 +765,7 @@ public class ApplicationStatistics : Singleton<ApplicationStatistics>
 				{
 					{
 						"button",
-						"RESUME"
+						"SHOP"
 					},
 					{
 						"lvl",
@@ -777,7 +778,7 @@ public class ApplicationStatistics : Singleton<ApplicationStatistics>
 				{
 					{
 						"button",
-						"RESUME"
+						"SOUND"
 					},
 					{
 						"lvl",

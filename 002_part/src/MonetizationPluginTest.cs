@@ -274,8 +274,9 @@ public class MonetizationPluginTest : MonoBehaviour
 	{
 		PaymentMethod[] paymentMethods = MonetizationPlugin.GetAvailablePaymentMethods();
 
-		// Each method is followed by "; ", and an empty array gives "".
-		string res = paymentMethods.Aggregate(string.Empty, (x, y) => x += y.ToString() + "; ");
+		// Each method is followed by "; ", an empty array gives "", and no array (off Android or
+		// before Init) gives "null".
+		string res = paymentMethods == null ? "null" : paymentMethods.Aggregate(string.Empty, (x, y) => x += y.ToString() + "; ");
 
 		Debug.Log("MonetizationTest:TestGetPaymentMethods - " + res);
 	}

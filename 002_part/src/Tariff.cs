@@ -29,10 +29,12 @@ public class Tariff : IDisposable {
             return -1;
         }
 
-        // getAmount yields a boxed Java number, so intValue is called on it to get the primitive.
-        AndroidJavaObject javaObject = tariffJavaObject.Call<AndroidJavaObject>("getAmount");
-
-        return javaObject.Call<int>("intValue");
+        // getAmount yields a boxed Java number, so intValue is called on it to get the primitive;
+        // its wrapper is released after.
+        using (AndroidJavaObject javaObject = tariffJavaObject.Call<AndroidJavaObject>("getAmount"))
+        {
+            return javaObject.Call<int>("intValue");
+        }
     }
 
     public string GetServiceNumber()
