@@ -125,7 +125,7 @@ public class ApplicationStatistics : Singleton<ApplicationStatistics>
 	/// </summary>
 	public static void StartLevel()
 	{
-		ApplicationStatistics._specCount = new int[3];
+		ApplicationStatistics._specCount = new int[CONST.SPEC_SIZE];
 	}
 
 	public static void WinLoseLevel(bool win, int number, bool passAll, int fertelizerCount, int starForLevel, int starForLocation, int starTotal)
@@ -620,12 +620,11 @@ public class ApplicationStatistics : Singleton<ApplicationStatistics>
 	{
 		// Turns the 0-based level into the 1-based value sent as "lvl".
 		number++;
-		IF_MENU_ID menu = menuId;
-		if (menu != IF_MENU_ID.PAUSE)
+		if (menuId != IF_MENU_ID.PAUSE)
 		{
-			if (menu != IF_MENU_ID.MAIN_MENU)
+			if (menuId != IF_MENU_ID.MAIN_MENU)
 			{
-				if (menu != IF_MENU_ID.LOCATION_SELECT)
+				if (menuId != IF_MENU_ID.LOCATION_SELECT)
 				{
 					switch (action)
 					{
