@@ -13,9 +13,9 @@ public static class MoPubAd
 
     static MoPubAd()
     {
-        var platform = APvDZ_Platform.mopubId;
+        var adUnitIds = APvDZ_Platform.mopubId;
 
-        if (platform == null)
+        if (adUnitIds == null)
             return;
 
         GameObject go = new GameObject("MoPubAndroidManager");
@@ -112,9 +112,9 @@ public static class MoPubAd
 
     public static void ShowFullScreen(Action<bool> callback, bool force = false)
     {
-        var platform = APvDZ_Platform.mopubId;
+        var adUnitIds = APvDZ_Platform.mopubId;
 
-        if (_callback != null || Application.platform != RuntimePlatform.Android || platform == null)
+        if (_callback != null || Application.platform != RuntimePlatform.Android || adUnitIds == null)
         {
             callback(false);
             return;
@@ -131,7 +131,7 @@ public static class MoPubAd
                 if (!_force)
                     _dt = DateTime.UtcNow.AddMinutes(3);
 
-                MoPubAndroid.showInterstitalAd(platform[ApplicationStatistics.GetMaxLevel() < 6 ? 0 : 1]);
+                MoPubAndroid.showInterstitalAd(adUnitIds[ApplicationStatistics.GetMaxLevel() < 6 ? 0 : 1]);
                 _loaded = false;
                 _callback(true);
                 _callback = null;
@@ -147,7 +147,7 @@ public static class MoPubAd
         if (!_loading)
         {
             _loading = true;
-            MoPubAndroid.requestInterstitalAd(platform[ApplicationStatistics.GetMaxLevel() < 6 ? 0 : 1]);
+            MoPubAndroid.requestInterstitalAd(adUnitIds[ApplicationStatistics.GetMaxLevel() < 6 ? 0 : 1]);
         }
     }
 

@@ -506,23 +506,23 @@ public class Upgrade
 #region SPEC & SHOP
     public static int GetShopEnabledSpecCount(int coins)
     {
-        int temp = 0;
+        int count = 0;
         for (int i = 0; i < 6; i++)
         {
             // Prices pair up per spec: i 0-1 check SPEC_SIZE-1, 2-3 check SPEC_SIZE-2, 4-5 check
             // SPEC_SIZE-3. A count of -1, the load default, means the spec is not offered.
             if (CONST.PRICE_SPEC[i] <= coins && GetSpec(CONST.SPEC_SIZE - 1 - (i/2)) >= 0)
             {
-                temp++;
+                count++;
             }
         }
         // The last price needs specs 0, 1 and 2 all available.
         if (CONST.PRICE_SPEC[6] <= coins &&
             GetSpec(0) >= 0 && GetSpec(1) >= 0 && GetSpec(2) >= 0)
         {
-            temp++;
+            count++;
         }
-        return temp;
+        return count;
     }
 
     public static int GetShopEnabledPlantCount(int coins) {
